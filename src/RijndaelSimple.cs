@@ -78,8 +78,10 @@ namespace velralix
             // only decryptedByteCount bytes of it are used.
             byte[] plainTextBytes = new byte[cipherTextBytes.Length];
             
-            // A single Read is taken as returning the whole plain text.
-            int decryptedByteCount = cryptoStream.Read(plainTextBytes, 0, plainTextBytes.Length);
+            // Read may return fewer bytes than asked, so it is called until the stream ends.
+            int decryptedByteCount = 0, readByteCount;
+            while ((readByteCount = cryptoStream.Read(plainTextBytes, decryptedByteCount, plainTextBytes.Length - decryptedByteCount)) > 0)
+                decryptedByteCount += readByteCount;
             
             memoryStream.Close();
             cryptoStream.Close();

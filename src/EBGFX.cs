@@ -1,0 +1,9 @@
+namespace velralix
+{
+    //! Background effect behind an open dialog
+    public enum EBGFX
+    {
+        NONE,
+        BLOOM,
+    }
+}

@@ -1,0 +1,9 @@
+namespace velralix
+{
+    public enum TextAlignment
+    {
+        Left,
+        Center,
+        Right,
+    }
+}

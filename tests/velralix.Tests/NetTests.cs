@@ -1,0 +1,93 @@
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using Microsoft.Xna.Framework;
+using Xunit;
+
+namespace velralix.Tests
+{
+    public class NetTests
+    {
+        [Fact]
+        public void EncryptDecryptRoundTripsALongText()
+        {
+            string text = new StringBuilder().Insert(0, "Zoë's café, naïve façade — 12345. ", 12).ToString();
+            string cipher = RijndaelSimple.Encrypt(text, "pass", "salt value", "SHA1", 2, "@1B2c3D4e5F6g7H8", 256);
+            Assert.NotEqual(text, cipher);
+            Assert.Equal(text, RijndaelSimple.Decrypt(cipher, "pass", "salt value", "SHA1", 2, "@1B2c3D4e5F6g7H8", 256));
+        }
+
+        private static (ENetState, string, object) _Get(string url, object user)
+        {
+            ENetState state = ENetState.NONE;
+            string data = null;
+            object back = null;
+            using (ManualResetEventSlim done = new ManualResetEventSlim())
+            {
+                new fgNetRequest().SendHTTPRequest(url, (s, d, u) =>
+                {
+                    state = s;
+                    data = d;
+                    back = u;
+                    done.Set();
+                }, user);
+                Assert.True(done.Wait(10000));
+            }
+            return (state, data, back);
+        }
+
+        [Fact]
+        public async Task HttpGetCallsBackWithTheBodyOrAnError()
+        {
+            TestGame.Run(() => { });
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            Task<string> request = Task.Run(() =>
+            {
+                using (TcpClient client = listener.AcceptTcpClient())
+                using (NetworkStream stream = client.GetStream())
+                {
+                    StreamReader reader = new StreamReader(stream);
+                    string line, agent = null;
+                    while ((line = reader.ReadLine()) != "")
+                    {
+                        if (line.StartsWith("User-Agent: "))
+                        {
+                            agent = line.Substring(12);
+                        }
+                    }
+                    byte[] answer = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 5\r\nConnection: close\r\n\r\nhello");
+                    stream.Write(answer, 0, answer.Length);
+                    return agent;
+                }
+            });
+
+            object user = new object();
+            var (state, data, back) = _Get("http://127.0.0.1:" + port + "/news", user);
+            listener.Stop();
+            Assert.Equal(ENetState.SUCCESS, state);
+            Assert.Equal("hello", data);
+            Assert.Same(user, back);
+            Assert.Equal("velralix " + typeof(fgGame).Assembly.GetName().Version, await request);
+
+            // Nothing listens on the port the closed listener had.
+            (state, data, back) = _Get("http://127.0.0.1:" + port + "/news", user);
+            Assert.Equal(ENetState.ERROR_NOT_CONNECTED, state);
+            Assert.Null(data);
+        }
+
+        [Fact]
+        public void DiscPosReadsP0AndMovesBothEnds()
+        {
+            Disc disc = new Disc(1, 2);
+            Assert.Equal(new Vector2(1, 2), disc.Pos);
+            disc.Pos = new Vector2(5, 6);
+            Assert.Equal(new Vector2(5, 6), disc.P0);
+            Assert.Equal(new Vector2(5, 6), disc.P1);
+        }
+    }
+}
