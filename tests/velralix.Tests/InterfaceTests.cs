@@ -19,6 +19,8 @@ namespace velralix.Tests
             TestGame.Frame();
             TestGame.Frame(new KeyboardState(Keys.Enter));
             Assert.True(TestGame.Run(() => fgInterface.AIsPressed()));
+            TestGame.Frame(new KeyboardState(Keys.Enter));
+            Assert.False(TestGame.Run(() => fgInterface.AIsPressed()));
 
             GamePadState up = new GamePadState(Vector2.Zero, Vector2.Zero, 0, 0, Buttons.DPadUp);
             TestGame.Frame(default, default, up);

@@ -143,6 +143,9 @@ namespace velralix.Tests
             Assert.Same(one, column.FocusedButton);
             TestGame.Press(Keys.Up);
             Assert.Same(three, column.FocusedButton);
+            TestGame.Press(Keys.Up);
+            Assert.Same(one, column.FocusedButton);
+            TestGame.Press(Keys.Down);
             TestGame.Press(Keys.Left);
             Assert.Same(three, column.FocusedButton);
 
@@ -150,7 +153,7 @@ namespace velralix.Tests
             three.Enabled = false;
             TestGame.Frame();
             Assert.Same(one, column.FocusedButton);
-            Assert.Equal(3, _sounds.Count);
+            Assert.Equal(5, _sounds.Count);
             TestGame.Run(() => column.Close());
 
             fgMenuButton left = TestGame.Run(() => new fgMenuButton("BTN_L", new Vector2(300, 500), TextAlignment.Center));
@@ -209,9 +212,12 @@ namespace velralix.Tests
             TestGame.Press(Buttons.A);
             dialog.SetFocusedButton("none");
             TestGame.Press(Buttons.A);
+            // Only the top dialog takes input.
+            _Open().GlobalAMessage = "top";
+            TestGame.Press(Buttons.A);
 
-            Assert.Equal(new[] { "go", "b", "x", "y", "url:SITE", "a" }, _messages);
-            Assert.Equal(new[] { "ui_valid", "ui_cancel", "ui_valid", "ui_valid", "ui_move", "ui_valid", "ui_valid" }, _sounds);
+            Assert.Equal(new[] { "go", "b", "x", "y", "url:SITE", "a", "top" }, _messages);
+            Assert.Equal(new[] { "ui_valid", "ui_cancel", "ui_valid", "ui_valid", "ui_move", "ui_valid", "ui_valid", "ui_valid" }, _sounds);
             Assert.Contains("SITE", asked);
         }
 

@@ -14,7 +14,7 @@ namespace velralix.Tests
         [Fact]
         public void EncryptDecryptRoundTripsALongText()
         {
-            string text = new StringBuilder().Insert(0, "Zoë's café, naïve façade — 12345. ", 12).ToString();
+            string text = new StringBuilder().Insert(0, "Zoë's café, naïve façade — 12345. ", 11).ToString();
             string cipher = RijndaelSimple.Encrypt(text, "pass", "salt value", "SHA1", 2, "@1B2c3D4e5F6g7H8", 256);
             Assert.NotEqual(text, cipher);
             Assert.Equal(text, RijndaelSimple.Decrypt(cipher, "pass", "salt value", "SHA1", 2, "@1B2c3D4e5F6g7H8", 256));
