@@ -67,13 +67,14 @@ namespace velralix
             var password = new PasswordDeriveBytes(passPhrase, saltValueBytes, hashAlgorithm, passwordIterations);
             byte[] keyBytes = password.GetBytes(keySize / 8);
             
-            var symmetricKey = new RijndaelManaged();
+            using var symmetricKey = new RijndaelManaged();
             symmetricKey.Mode = CipherMode.CBC;
             
-            ICryptoTransform decryptor = symmetricKey.CreateDecryptor(keyBytes, initVectorBytes);
+            using ICryptoTransform decryptor = symmetricKey.CreateDecryptor(keyBytes, initVectorBytes);
             
-            var memoryStream = new MemoryStream(cipherTextBytes);
-            var cryptoStream = new CryptoStream(memoryStream, decryptor, CryptoStreamMode.Read);
+            // Disposed on leaving, also when a wrong key makes Read throw on the padding.
+            using var memoryStream = new MemoryStream(cipherTextBytes);
+            using var cryptoStream = new CryptoStream(memoryStream, decryptor, CryptoStreamMode.Read);
             // The plain text is never longer than the cipher text, so this buffer is large enough;
             // only decryptedByteCount bytes of it are used.
             byte[] plainTextBytes = new byte[cipherTextBytes.Length];

@@ -61,8 +61,13 @@ namespace velralix
             float deltaX = (float)mouse.X - mStateCashe.X;
             float deltaY = (float)mouse.Y - mStateCashe.Y;
 
-            cameraPitch += deltaY * .2f * time;
-            cameraYaw -= deltaX * .2f * time;
+            // The offset only turns the camera while the window has focus, as only then is the
+            // pointer brought back to the center below.
+            if (Game.IsActive)
+            {
+                cameraPitch += deltaY * .2f * time;
+                cameraYaw -= deltaX * .2f * time;
+            }
             
             // Pitch stays just short of straight up or down, where the view would line up with
             // Vector3.Up and CreateLookAt would break down.

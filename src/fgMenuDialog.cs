@@ -319,9 +319,9 @@ namespace velralix
 
             if (wished_new_one == null)
             {
-                // Loop stops one short of a full turn, so with a single input and nothing focused
-                // it is still found, since current is -1.
-                for (cpt = current + 1; cpt < current + Items.Count; cpt++)
+                // Loop stops one short of a full turn, so the input that had focus is not picked
+                // again; with nothing focused it covers the whole list.
+                for (cpt = current + 1; cpt < System.Math.Max(current, 0) + Items.Count; cpt++)
                 {
                     int pos = cpt % Items.Count;
                     fgTextInput ti = Items[pos] as fgTextInput;
@@ -435,9 +435,9 @@ namespace velralix
                                 float ang = fgMath.ComputeAngleWithVector100(tmp);
                                 
                                 // Angles are measured by fgMath.ComputeAngleWithVector100; Up
-                                // accepts 135 to 315 degrees, Left only 135 to 225.
+                                // accepts 225 to 315 degrees, Left 135 to 225.
                                 if ((fgInterface.UpIsPressed() &&
-                                     (ang >= MathHelper.ToRadians(90 + 45) &&
+                                     (ang >= MathHelper.ToRadians(180 + 45) &&
                                       ang <= MathHelper.ToRadians(360 - 45)))
                                     ||
                                     (fgInterface.LeftIsPressed() &&

@@ -66,7 +66,7 @@ namespace velralix
                 // User agent is made of the game nickname and version.
                 _web_req.UserAgent = fgGame.Get.GetNickName() + " " + fgGame.Get.GetVersion() ;
                 
-                _cur_async_result = _web_req.BeginGetResponse(RequestResponse, this);
+                _cur_async_result = _web_req.BeginGetResponse(RequestResponse, _web_req);
             }
             catch (Exception)
             {
@@ -79,37 +79,52 @@ namespace velralix
 
         private void RequestResponse(IAsyncResult ar)
         {
+            // The request comes back in AsyncState, since this may run before BeginGetResponse
+            // has returned.
+            HttpWebRequest web_req = (HttpWebRequest)ar.AsyncState;
             try
             {
-                // Results from a request replaced by a newer SendHTTPRequest are ignored.
-                if (ar == _cur_async_result)
+                // A request replaced by a newer SendHTTPRequest has its response closed and
+                // ignored.
+                if (web_req == _web_req)
                 {
                     _raw_read_data = new StringBuilder();
-                    _web_response = (HttpWebResponse)_web_req.EndGetResponse(ar);
+                    _web_response = (HttpWebResponse)web_req.EndGetResponse(ar);
                     _response_stream = _web_response.GetResponseStream();
                     
-                    _cur_async_result = _response_stream.BeginRead(_read_buffer, 0, READ_LENGTH, ReadCallback, this);
+                    _cur_async_result = _response_stream.BeginRead(_read_buffer, 0, READ_LENGTH, ReadCallback, _response_stream);
+                }
+                else
+                {
+                    web_req.EndGetResponse(ar).Close();
                 }
             }
             catch(Exception)
             {
-                _CloseSetStateAndCbk(ENetState.ERROR_NOT_CONNECTED);
+                if (web_req == _web_req)
+                    _CloseSetStateAndCbk(ENetState.ERROR_NOT_CONNECTED);
             }
         }
 
         private void ReadCallback(IAsyncResult ar)
         {
+            Stream response_stream = (Stream)ar.AsyncState;
             try
             {
-                int iLenght = _response_stream.EndRead(ar);
+                int iLenght = response_stream.EndRead(ar);
 
-                if (iLenght > 0)
+                // The stream of a request replaced by a newer SendHTTPRequest is closed, unread.
+                if (response_stream != _response_stream)
+                {
+                    response_stream.Close();
+                }
+                else if (iLenght > 0)
                 {
                     // Each chunk is decoded as ASCII, so bytes above 127 become '?'.
                     _raw_read_data.Append(Encoding.ASCII.GetString(_read_buffer, 0, iLenght));
 
                     // Keeps reading 1024-byte chunks until EndRead returns 0.
-                    _cur_async_result = _response_stream.BeginRead(_read_buffer, 0, READ_LENGTH, ReadCallback, this);
+                    _cur_async_result = _response_stream.BeginRead(_read_buffer, 0, READ_LENGTH, ReadCallback, _response_stream);
                 }
                 else
                 {
@@ -126,7 +141,8 @@ namespace velralix
             }
             catch(Exception)
             {
-                _CloseSetStateAndCbk(ENetState.ERROR_SERVER_ERROR);
+                if (response_stream == _response_stream)
+                    _CloseSetStateAndCbk(ENetState.ERROR_SERVER_ERROR);
             }
         }
 

@@ -1,3 +1,4 @@
+using System.Reflection;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
@@ -94,6 +95,17 @@ namespace velralix.Tests
             // A sideways offset turns the camera round the vertical axis only.
             Assert.NotEqual(before.X, after.X, 3);
             Assert.Equal(before.Y, after.Y, 3);
+
+            // Without focus the pointer is not brought back, so its offset must not keep turning.
+            object platform = typeof(Game).GetField("Platform", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(fgGame.Get);
+            PropertyInfo active = platform.GetType().GetProperty("IsActive");
+            TestGame.Run(() => active.SetValue(platform, false));
+            Matrix unfocused = fgDraw.Get.View;
+            TestGame.Run(() => Mouse.SetPosition(center.X + 100, center.Y));
+            TestGame.Frame();
+            TestGame.Frame();
+            TestGame.Run(() => active.SetValue(platform, true));
+            Assert.Equal(unfocused, fgDraw.Get.View);
 
             TestGame.Run(() => fgGame.Get.Components.Remove(camera));
         }

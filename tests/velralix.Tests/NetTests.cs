@@ -1,3 +1,4 @@
+using System.Collections.Concurrent;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -78,6 +79,49 @@ namespace velralix.Tests
             (state, data, back) = _Get("http://127.0.0.1:" + port + "/news", user);
             Assert.Equal(ENetState.ERROR_NOT_CONNECTED, state);
             Assert.Null(data);
+        }
+
+        [Fact]
+        public void ARequestReplacedWhileWaitingOrReadingIsClosedAndNeverCallsBack()
+        {
+            TestGame.Run(() => { });
+            TcpListener closed = new TcpListener(IPAddress.Loopback, 0);
+            closed.Start();
+            string closed_url = "http://127.0.0.1:" + ((IPEndPoint)closed.LocalEndpoint).Port + "/";
+            closed.Stop();
+
+            // The first part of the answer is sent before the newer request, the rest after it.
+            string head = "HTTP/1.1 200 OK\r\nContent-Length: 5\r\nConnection: close\r\n\r\n";
+            foreach (string[] parts in new[] { new[] { "", head + "hello" }, new[] { head + "hel", "lo" } })
+            {
+                TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+                listener.Start();
+                fgNetRequest request = new fgNetRequest();
+                ConcurrentQueue<ENetState> states = new ConcurrentQueue<ENetState>();
+                fgNetRequestCallback cbk = (s, d, u) => states.Enqueue(s);
+                request.SendHTTPRequest("http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/", cbk, null);
+                using (TcpClient client = listener.AcceptTcpClient())
+                using (NetworkStream stream = client.GetStream())
+                {
+                    StreamReader reader = new StreamReader(stream);
+                    while (reader.ReadLine() != "")
+                    {
+                    }
+                    stream.Write(Encoding.ASCII.GetBytes(parts[0]));
+                    Thread.Sleep(300);
+                    request.SendHTTPRequest(closed_url, cbk, null);
+                    Assert.True(SpinWait.SpinUntil(() => states.Count == 1, 10000));
+                    stream.Write(Encoding.ASCII.GetBytes(parts[1]));
+
+                    // The replaced request's connection is closed by the client.
+                    stream.ReadTimeout = 5000;
+                    Assert.Equal(-1, reader.Read());
+                }
+                listener.Stop();
+                Thread.Sleep(100);
+                Assert.Equal(new[] { ENetState.ERROR_NOT_CONNECTED }, states);
+                Assert.Equal(ENetState.ERROR_NOT_CONNECTED, request.NetState);
+            }
         }
 
         [Fact]
