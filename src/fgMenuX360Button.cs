@@ -35,13 +35,12 @@ namespace velralix
             if (button == Buttons.LeftStick) n = "LS";
             if (button == Buttons.DPadLeft || button == Buttons.DPadRight ||
                 button == Buttons.DPadUp || button == Buttons.DPadDown) n = "DPAD";
-            // These buttons are compared by their numeric enum values, and each overrides the name
-            // from ToString.
-            if ((int)button == 128) n = "RS"; // RightStick
-            if ((int)button == 512) n = "RB"; // RightShoulder
-            if ((int)button == 256) n = "LB"; // LeftShoulder
-            if ((int)button == 4194304) n = "RT"; // RightTrigger
-            if ((int)button == 8388608) n = "LT"; // LeftTrigger
+            // Each of these overrides the name from ToString.
+            if (button == Buttons.RightStick) n = "RS";
+            if (button == Buttons.RightShoulder) n = "RB";
+            if (button == Buttons.LeftShoulder) n = "LB";
+            if (button == Buttons.RightTrigger) n = "RT";
+            if (button == Buttons.LeftTrigger) n = "LT";
 
             // The name is upper-cased so that ToString names such as "Start" or "A" match the
             // switch labels.
