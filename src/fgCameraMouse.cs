@@ -21,7 +21,7 @@ namespace velralix
         /// Captured right after centering the pointer, so it always holds the center position that
         /// deltas are measured against.
         /// </summary>
-        MouseState mStateCashe;
+        MouseState mouseStateCache;
 
         public fgCameraMouse(int uo)
             : base(uo)
@@ -32,10 +32,10 @@ namespace velralix
             cameraYaw = -2.5f;
             cameraPitch = .26f;
             
-            aspectRatio = (float)fgGame.ScreenSize.Width / (float)fgGame.ScreenSize.Height;
+            aspectRatio = (float)fgGame.ScreenSize.Width / fgGame.ScreenSize.Height;
 
             Mouse.SetPosition(fgGame.ScreenSize.Width / 2, fgGame.ScreenSize.Height / 2);
-            mStateCashe = Mouse.GetState();
+            mouseStateCache = Mouse.GetState();
         }
 
         public override void Update(GameTime gameTime)
@@ -58,8 +58,8 @@ namespace velralix
             if (keyboard.IsKeyDown(Keys.Right))
                 moveVector.X -= 10 * time;
             
-            float deltaX = (float)mouse.X - mStateCashe.X;
-            float deltaY = (float)mouse.Y - mStateCashe.Y;
+            float deltaX = mouse.X - mouseStateCache.X;
+            float deltaY = mouse.Y - mouseStateCache.Y;
 
             // The offset only turns the camera while the window has focus, as only then is the
             // pointer brought back to the center below.
@@ -81,11 +81,10 @@ namespace velralix
             }
 
             Matrix rotationMatrix = Matrix.CreateRotationX(cameraPitch) * Matrix.CreateRotationY(cameraYaw);
-            Matrix rotation = rotationMatrix;
             Vector3 transformedReference = Vector3.Transform(cameraReference, rotationMatrix);
 
             // Movement is turned by pitch and yaw, so Up moves along the look direction.
-            cameraPosition += Vector3.Transform(moveVector, rotation);
+            cameraPosition += Vector3.Transform(moveVector, rotationMatrix);
             cameraTarget = transformedReference + cameraPosition;
 
             fgDraw.Get.View = Matrix.CreateLookAt(cameraPosition, cameraTarget, Vector3.Up);
