@@ -11,8 +11,8 @@ namespace velralix
     {
         private List<GameScreen> _screens = new List<GameScreen>();
 
-        public ScreenManager(int uo)
-            : base(uo)
+        public ScreenManager(int update_order)
+            : base(update_order)
         {
         }
 

@@ -23,8 +23,8 @@ namespace velralix
         /// </summary>
         MouseState mouseStateCache;
 
-        public fgCameraMouse(int uo)
-            : base(uo)
+        public fgCameraMouse(int update_order)
+            : base(update_order)
         {
             cameraPosition = new Vector3(12, 8, 13);
             cameraReference = new Vector3(0, 0, 1);

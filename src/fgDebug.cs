@@ -30,8 +30,8 @@ namespace velralix
             get { return fgDebug._this; }
         }
 
-        public fgDebug(int uo)
-            : base(uo)
+        public fgDebug(int update_order)
+            : base(update_order)
         {
             _this = this;
         }

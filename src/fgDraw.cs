@@ -26,8 +26,8 @@ namespace velralix
             get { return _blank_texture; }
         }
 
-        public fgDraw(int uo)
-            : base(uo)
+        public fgDraw(int update_order)
+            : base(update_order)
         {
             _this = this;
         }

@@ -40,8 +40,8 @@ namespace velralix
             get { return fgInput._this; }
         }
 
-        public fgInput(int uo)
-            : base(uo)
+        public fgInput(int update_order)
+            : base(update_order)
         {
             _this = this;
         }

@@ -59,8 +59,8 @@ namespace velralix
 
         public byte CursorAlpha = 255;
 
-        public fgInterface(int uo)
-            : base(uo)
+        public fgInterface(int update_order)
+            : base(update_order)
         {
             // Get stays null until an instance is constructed.
             _this = this;

@@ -28,8 +28,8 @@ namespace velralix
             get { return _world; }
         }
 
-        public fgPhys(int uo)
-            : base(uo)
+        public fgPhys(int update_order)
+            : base(update_order)
         {
             _this = this;
             // Physics units are 25 game units, y down.
