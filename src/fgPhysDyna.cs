@@ -254,13 +254,13 @@ namespace velralix
         public void InitRectangle(float mass, float rec_width, float rec_height)
         {
             // Rectangle centred on the body origin, with sizes in game units.
-            Vector2[] fixture = new Vector2[4];
-            fixture[0] = new Vector2(-rec_width / 2.0f, -rec_height / 2.0f);
-            fixture[1] = new Vector2(rec_width / 2.0f, -rec_height / 2.0f);
-            fixture[2] = new Vector2(rec_width / 2.0f, rec_height / 2.0f);
-            fixture[3] = new Vector2(-rec_width / 2.0f, rec_height / 2.0f);
+            Vector2[] points = new Vector2[4];
+            points[0] = new Vector2(-rec_width / 2.0f, -rec_height / 2.0f);
+            points[1] = new Vector2(rec_width / 2.0f, -rec_height / 2.0f);
+            points[2] = new Vector2(rec_width / 2.0f, rec_height / 2.0f);
+            points[3] = new Vector2(-rec_width / 2.0f, rec_height / 2.0f);
 
-            InitPoly(4, fixture);
+            InitPoly(4, points);
         }
 
         public void InitPoly(int nb_points, Vector2[] points)
@@ -304,12 +304,12 @@ namespace velralix
         //! Create and Add a new empty body to world
         private static Body _NewBody()
         {
-            BodyDef _btd = new BodyDef();
+            BodyDef body_def = new BodyDef();
             // New bodies are static; set BodyType afterwards to make them move.
-            _btd.type = BodyType.Static;
-            _btd.linearDamping = fgPhys.LinearDamping;
-            _btd.angularDamping = fgPhys.AngularDamping;
-            return fgPhys.Get.World.CreateBody(_btd);
+            body_def.type = BodyType.Static;
+            body_def.linearDamping = fgPhys.LinearDamping;
+            body_def.angularDamping = fgPhys.AngularDamping;
+            return fgPhys.Get.World.CreateBody(body_def);
         }
 
         //! get / set position and velocity
@@ -391,7 +391,7 @@ namespace velralix
             {
                 // The next joint is read before checking, so destroying the current joint does not
                 // break the walk.
-                Joint ngh = joint.GetNext();
+                Joint next = joint.GetNext();
 
                 // JointType.Unknown matches any joint type here; RemoveJoint has no such wildcard.
                 if (joint.JointType == jt || jt == JointType.Unknown)
@@ -402,7 +402,7 @@ namespace velralix
                         return joint;
                     }
                 }
-                joint = ngh;
+                joint = next;
             }
             return null;
         }
@@ -411,7 +411,7 @@ namespace velralix
             Joint joint = fgPhys.Get.World.GetJointList();
             while (joint != null)
             {
-                Joint ngh = joint.GetNext();
+                Joint next = joint.GetNext();
 
                 if (joint.JointType == jt)
                 {
@@ -421,7 +421,7 @@ namespace velralix
                         fgPhys.Get.World.DestroyJoint(joint);
                     }
                 }
-                joint = ngh;
+                joint = next;
             }
         }
 
