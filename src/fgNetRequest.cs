@@ -89,7 +89,7 @@ namespace velralix
                 if (web_req == _web_req)
                 {
                     _raw_read_data = new StringBuilder();
-                    _web_response = (HttpWebResponse)web_req.EndGetResponse(ar);
+                    _web_response = web_req.EndGetResponse(ar);
                     _response_stream = _web_response.GetResponseStream();
                     
                     _cur_async_result = _response_stream.BeginRead(_read_buffer, 0, READ_LENGTH, ReadCallback, _response_stream);
@@ -111,17 +111,17 @@ namespace velralix
             Stream response_stream = (Stream)ar.AsyncState;
             try
             {
-                int iLenght = response_stream.EndRead(ar);
+                int read_length = response_stream.EndRead(ar);
 
                 // The stream of a request replaced by a newer SendHTTPRequest is closed, unread.
                 if (response_stream != _response_stream)
                 {
                     response_stream.Close();
                 }
-                else if (iLenght > 0)
+                else if (read_length > 0)
                 {
                     // Each chunk is decoded as ASCII, so bytes above 127 become '?'.
-                    _raw_read_data.Append(Encoding.ASCII.GetString(_read_buffer, 0, iLenght));
+                    _raw_read_data.Append(Encoding.ASCII.GetString(_read_buffer, 0, read_length));
 
                     // Keeps reading 1024-byte chunks until EndRead returns 0.
                     _cur_async_result = _response_stream.BeginRead(_read_buffer, 0, READ_LENGTH, ReadCallback, _response_stream);
