@@ -286,7 +286,7 @@ namespace velralix
                 // 16x16 texture. All four channels use CursorAlpha because the colour is
                 // premultiplied.
                 fgGame.Get.SpriteBatch.Draw(_mouse_cursor, fgInput.Get.GetMousePos() - new Vector2(8, 8),
-                    new Color((int)CursorAlpha, (int)CursorAlpha, (int)CursorAlpha, (int)CursorAlpha));
+                    new Color(CursorAlpha, CursorAlpha, CursorAlpha, CursorAlpha));
                 
                 fgGame.Get.SpriteBatch.End();
             }

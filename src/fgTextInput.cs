@@ -100,8 +100,7 @@ namespace velralix
             // is hidden.
             int value = (int)(_blinker * 2.0f * 10.0f);
             value %= 10;
-            bool b = value < 6;
-            if (b && _focus)
+            if (value < 6 && _focus)
             {
                 Microsoft.Xna.Framework.Rectangle r = ComputeBoundingRectangle();
                 // The cursor is a 6 px wide bar placed just right of the text's bounding rectangle
