@@ -430,9 +430,9 @@ namespace velralix
                         {
                             if (Items[cpt] is fgMenuButton && ((fgMenuButton)Items[cpt]).Enabled)
                             {
-                                Vector2 tmp = Items[cpt].Pos - _focused_button.Pos;
-                                tmp.Normalize();
-                                float ang = fgMath.ComputeAngleWithVector100(tmp);
+                                Vector2 direction = Items[cpt].Pos - _focused_button.Pos;
+                                direction.Normalize();
+                                float ang = fgMath.ComputeAngleWithVector100(direction);
                                 
                                 // Angles are measured by fgMath.ComputeAngleWithVector100; Up
                                 // accepts 225 to 315 degrees, Left 135 to 225.
@@ -470,9 +470,9 @@ namespace velralix
                         {
                             if (Items[cpt] is fgMenuButton && ((fgMenuButton)Items[cpt]).Enabled)
                             {
-                                Vector2 tmp = Items[cpt].Pos - _focused_button.Pos;
-                                tmp.Normalize();
-                                float ang = fgMath.ComputeAngleWithVector100(tmp);
+                                Vector2 direction = Items[cpt].Pos - _focused_button.Pos;
+                                direction.Normalize();
+                                float ang = fgMath.ComputeAngleWithVector100(direction);
                                 
                                 // Down accepts 45 to 135 degrees, Right 315 to 45 across zero; a
                                 // forced move takes either.
@@ -568,11 +568,11 @@ namespace velralix
                 {
                     Items[cpt2].Update(delta_time);
 
-                    string sInput = Items[cpt2].MessageToSend;
+                    string message_to_send = Items[cpt2].MessageToSend;
                     
-                    if (sInput != "")
+                    if (message_to_send != "")
                     {
-                        _SendMsg(sInput);
+                        _SendMsg(message_to_send);
                         break; // tricky but effective
                     }
                 }
